@@ -46,6 +46,28 @@ namespace FKREALSVRLib
         int CloseNetwork(int anHostPort);
     }
 
+    /// <summary>
+    /// The type a program declares and creates; the [CoClass] makes new FKRealSvr() create FKRealSvrClass.
+    /// </summary>
+    [ComImport]
+    [Guid("63CF7010-E4AE-4F2F-A646-D42904857D36")]
+    [CoClass(typeof(FKRealSvrClass))]
+    public interface FKRealSvr : _DFKRealSvr, _DFKRealSvrEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// The control's events. The runtime creates the provider named here, with the control as its
+    /// container, when a handler is added.
+    /// </summary>
+    [ComEventInterface(typeof(_DFKRealSvrEvents), typeof(_DFKRealSvrEvents_EventProvider))]
+    [ComVisible(false)]
+    public interface _DFKRealSvrEvents_Event
+    {
+        event _DFKRealSvrEvents_OnReceiveGLogDataEventHandler OnReceiveGLogData;
+        event _DFKRealSvrEvents_OnReceiveGLogDataExtendEventHandler OnReceiveGLogDataExtend;
+    }
+
 
 
 
@@ -288,6 +310,32 @@ namespace FKREALSVRLib
         }
     }
 
+    internal sealed partial class _DFKRealSvrEvents_EventProvider
+    {
+        event _DFKRealSvrEvents_OnReceiveGLogDataEventHandler _DFKRealSvrEvents_Event.OnReceiveGLogData
+        {
+            add
+            {
+                this.add_OnReceiveGLogData(value);
+            }
+            remove
+            {
+                this.remove_OnReceiveGLogData(value);
+            }
+        }
+        event _DFKRealSvrEvents_OnReceiveGLogDataExtendEventHandler _DFKRealSvrEvents_Event.OnReceiveGLogDataExtend
+        {
+            add
+            {
+                this.add_OnReceiveGLogDataExtend(value);
+            }
+            remove
+            {
+                this.remove_OnReceiveGLogDataExtend(value);
+            }
+        }
+    }
+
     [TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
     [Guid("C6F2EFAF-58A3-458D-A229-6982E02A003B")]
     [ComImport]
@@ -304,6 +352,8 @@ namespace FKREALSVRLib
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(2)]
         public virtual extern int CloseNetwork(int anHostPort);
+        public virtual extern event _DFKRealSvrEvents_OnReceiveGLogDataEventHandler OnReceiveGLogData;
+        public virtual extern event _DFKRealSvrEvents_OnReceiveGLogDataExtendEventHandler OnReceiveGLogDataExtend;
     }
 }
 #pragma warning restore CS1591
