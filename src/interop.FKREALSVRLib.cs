@@ -334,6 +334,32 @@ namespace FKREALSVRLib
                 this.remove_OnReceiveGLogDataExtend(value);
             }
         }
+        /// <summary>
+        /// Dispose invokes this: every sink still advised is unadvised and the connection point released.
+        /// A finalizer must not throw, so any exception is dropped.
+        /// </summary>
+        ~_DFKRealSvrEvents_EventProvider()
+        {
+            Monitor.Enter(this);
+            try
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (_DFKRealSvrEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                }
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                Monitor.Exit(this);
+            }
+        }
     }
 
     [TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]

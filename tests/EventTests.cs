@@ -111,5 +111,17 @@ namespace FKREALSVRLib.Tests
 
             Assert.Equal(new[] { "A SN01", "B SN01", "Y SN01", "B SN02", "Y SN02" }, this.m_Calls);
         }
+
+        [Fact]
+        public void ReleasingTheControlUnadvisesEverySink()
+        {
+            this.m_Svr.OnReceiveGLogData += this.Handler("A");
+            ((IDisposable)this.m_Svr).Dispose();
+            this.m_Svr.OnReceiveGLogData += this.Handler("B");
+
+            this.Send("1,42,1,0,2026-12-13 08:01:02,SN01", "B SN01");
+
+            Assert.Equal(new[] { "B SN01" }, this.m_Calls);
+        }
     }
 }
