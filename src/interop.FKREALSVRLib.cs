@@ -151,10 +151,8 @@ namespace FKREALSVRLib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint connectionPoint = null;
             Guid _DFKRealSvrEvents_GUID = new Guid("3CC42CBA-BA4D-4742-8FB3-2FD134B7F12B");
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref _DFKRealSvrEvents_GUID, out connectionPoint);
-            this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref _DFKRealSvrEvents_GUID, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         public void add_OnReceiveGLogData(_DFKRealSvrEvents_OnReceiveGLogDataEventHandler handler)
@@ -169,13 +167,11 @@ namespace FKREALSVRLib
                     this.Init();
                 }
                 _DFKRealSvrEvents_SinkHelper sinkHelper = new _DFKRealSvrEvents_SinkHelper();
-                int cookie = 0;
                 // Advise comes before the handler is stored, so an event the native side raises in
                 // that gap reaches a sink whose delegate is still null and is dropped.
-                this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
                 // The cookie must be kept, because Unadvise in the matching remove needs it to
                 // detach this exact sink.
-                sinkHelper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnReceiveGLogDataDelegate = handler;
                 this.m_aEventSinkHelpers.Add(sinkHelper);
             }
@@ -243,9 +239,7 @@ namespace FKREALSVRLib
                     this.Init();
                 }
                 _DFKRealSvrEvents_SinkHelper sinkHelper = new _DFKRealSvrEvents_SinkHelper();
-                int cookie = 0;
-                this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
-                sinkHelper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
                 sinkHelper.m_OnReceiveGLogDataExtendDelegate = handler;
                 this.m_aEventSinkHelpers.Add(sinkHelper);
             }
