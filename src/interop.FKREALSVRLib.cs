@@ -191,17 +191,17 @@ namespace FKREALSVRLib
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            _DFKRealSvrEvents_SinkHelper sinkHelper = (_DFKRealSvrEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+                            _DFKRealSvrEvents_SinkHelper sinkHelper = (_DFKRealSvrEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                             // Only the first sink whose delegate equals the handler is removed. A
                             // handler added twice has two sinks and needs two removes.
                             if (sinkHelper.m_OnReceiveGLogDataDelegate != null && sinkHelper.m_OnReceiveGLogDataDelegate.Equals(handler))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 // count was read before RemoveAt, so count <= 1 means the list is
                                 // now empty. The connection point is then released and both fields
@@ -214,8 +214,8 @@ namespace FKREALSVRLib
                                 }
                                 break;
                             }
-                            num++;
-                            if (num >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
@@ -257,15 +257,15 @@ namespace FKREALSVRLib
                 if (this.m_aEventSinkHelpers != null)
                 {
                     int count = this.m_aEventSinkHelpers.Count;
-                    int num = 0;
+                    int index = 0;
                     if (0 < count)
                     {
                         while (true)
                         {
-                            _DFKRealSvrEvents_SinkHelper sinkHelper = (_DFKRealSvrEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+                            _DFKRealSvrEvents_SinkHelper sinkHelper = (_DFKRealSvrEvents_SinkHelper)this.m_aEventSinkHelpers[index];
                             if (sinkHelper.m_OnReceiveGLogDataExtendDelegate != null && sinkHelper.m_OnReceiveGLogDataExtendDelegate.Equals(handler))
                             {
-                                this.m_aEventSinkHelpers.RemoveAt(num);
+                                this.m_aEventSinkHelpers.RemoveAt(index);
                                 this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 if (count <= 1)
                                 {
@@ -275,8 +275,8 @@ namespace FKREALSVRLib
                                 }
                                 break;
                             }
-                            num++;
-                            if (num >= count)
+                            index++;
+                            if (index >= count)
                             {
                                 break;
                             }
