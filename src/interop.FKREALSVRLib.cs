@@ -12,8 +12,6 @@ namespace FKREALSVRLib
     using System.Runtime.InteropServices.ComTypes;
     using System.Threading;
 
-
-
     /// <summary>
     /// Dispatch interface of the native component. The DispIds must match its type library, because
     /// calls are routed by these numbers, not by name.
@@ -67,11 +65,6 @@ namespace FKREALSVRLib
         event _DFKRealSvrEvents_OnReceiveGLogDataEventHandler OnReceiveGLogData;
         event _DFKRealSvrEvents_OnReceiveGLogDataExtendEventHandler OnReceiveGLogDataExtend;
     }
-
-
-
-
-
 
     /// <summary>
     /// The strings arrive as BSTRs and are marshalled into managed strings before the handler runs.
@@ -138,7 +131,6 @@ namespace FKREALSVRLib
             this.m_OnReceiveGLogDataExtendDelegate = null;
         }
     }
-
 
     internal sealed partial class _DFKRealSvrEvents_EventProvider : _DFKRealSvrEvents_Event, IDisposable
     {
