@@ -113,7 +113,6 @@ namespace FKREALSVRLib
             if (this.m_OnReceiveGLogDataDelegate != null)
             {
                 this.m_OnReceiveGLogDataDelegate(astrDeviceIP, anDevicePort, anDeviceID, anSEnrollNumber, anVerifyMode, anInOutMode, anLogDate, astrSerialNo);
-                return;
             }
         }
         public void OnReceiveGLogDataExtend(string astrRootIP, string astrDeviceIP, int anDevicePort, int anDeviceID, int anSEnrollNumber, int anVerifyMode, int anInOutMode, DateTime anLogDate, string astrSerialNo)
@@ -121,7 +120,6 @@ namespace FKREALSVRLib
             if (this.m_OnReceiveGLogDataExtendDelegate != null)
             {
                 this.m_OnReceiveGLogDataExtendDelegate(astrRootIP, astrDeviceIP, anDevicePort, anDeviceID, anSEnrollNumber, anVerifyMode, anInOutMode, anLogDate, astrSerialNo);
-                return;
             }
         }
         internal _DFKRealSvrEvents_SinkHelper()
